@@ -84,7 +84,7 @@ public class AudioManager : MonoBehaviour
     {
         if (clip != null)
         {
-            sfxSource.PlayOneShot(clip, sfxVolume);
+            sfxSource.PlayOneShot(clip);
         }
     }
 
@@ -92,7 +92,7 @@ public class AudioManager : MonoBehaviour
     {
         if (clip != null)
         {
-            uiSource.PlayOneShot(clip, uiVolume);
+            uiSource.PlayOneShot(clip);
         }
     }
 

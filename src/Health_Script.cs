@@ -62,6 +62,11 @@ public class Health_Script : MonoBehaviour
             lightIntensity = enemyStats.lightIntensity;
             armorDebuff = lightIntensity * debuffArmorByLightLevel;
         }
+        else if (!blockingCorout)
+        {
+            // Armor bought since the last hit applies from this one; a block keeps its full reduction.
+            damageReduction = PlayerInventory_Script.Inventory.armorLevel * damageReductionPerLevel;
+        }
 
         // Example: damage 10, reduction 0.2, debuff 0.1 gives 10 * (1 - 0.2 + 0.1) = 9. While
         // blocking, reduction is 1, so only armorDebuff lets damage through. On the player,
