@@ -145,7 +145,7 @@ public static class GameScene
             ("progressSlider", Make("LightTheSkyProgress", 0f, 0f, lightTheSky.gameObject).AddComponent<Slider>()), ("upgradeManager", upgrades));
         MakeButton("CloseMenu", upgradesWindow, click, upgrades.CloseMenu);
         List<float> prices = new List<float> { 1f, 2f, 3f, 4f };
-        Set(upgrades, ("timeToForge", 30f), ("upgradesWindow", upgradesWindow), ("UpgradeSword_Btn", sword), ("UpgradeArmor_Btn", armor),
+        Set(upgrades, ("timeToForge", 20f), ("upgradesWindow", upgradesWindow), ("UpgradeSword_Btn", sword), ("UpgradeArmor_Btn", armor),
             ("LightTheSky_Btn", lightTheSky), ("stardustSprites", Sprites("stardust_x", 5)),
             ("swordUpgradePrices", prices), ("swordUpgradePrice_Img", Make("SwordPrice", 0f, 0f, sword.gameObject).AddComponent<Image>()),
             ("armorUpgradePrices", new List<float>(prices)), ("armorUpgradePrice_Img", Make("ArmorPrice", 0f, 0f, armor.gameObject).AddComponent<Image>()),
@@ -165,7 +165,7 @@ public static class GameScene
             ("pointLightInnerRadius", 1f), ("pointLightOuterRadius", 0f))), ("light_perFuel", 0.05f), ("light_max", 2f), ("radius_perFuel", 0.1f), ("radius_max", 6f));
         GameObject forge = Make("Forge", 0f, 0f, smith, active: false);
         Set(forge.AddComponent<ForgeManager_Script>(), ("timer_text", timer), ("victoryScreen", victoryScreen), ("messageForPlayer", message),
-            ("enemySpawner", enemySpawner), ("forgeSpawnInterval", 4f), ("timeToWin", 30f));
+            ("enemySpawner", enemySpawner), ("forgeSpawnInterval", 8f), ("timeToWin", 20f));
         Set(smith.AddComponent<StarSmith_Script>(), ("starsmithLight", smithLightScript), ("forgeManager", forge));
 
         // The player.

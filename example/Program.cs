@@ -54,18 +54,20 @@ public static class Host
             3 when words[0] == "move" && Number(words[1], out a) && Number(words[2], out b) => Act("Move", new Vector2(a, b)),
             3 when words[0] == "hold" && Number(words[2], out a) && a >= 0f => Pointer(words[1], a),
             3 when words[0] == "slide" && Number(words[2], out a) => Slide(words[1], a),
-            _ => false,
+            _ => Say($"Not a command: '{line}'. Try move X Y, attack, block, interact, wait SECONDS, click NAME, hold NAME SECONDS, slide NAME VALUE, look or quit."),
         };
-        if (!done)
-        {
-            Console.WriteLine($"Not a command: '{line}'. Try move X Y, attack, block, interact, wait SECONDS, click NAME, hold NAME SECONDS, slide NAME VALUE, look or quit.");
-            return false;
-        }
+        if (!done) { return false; }
         Console.WriteLine(Status());
         return true;
     }
 
     static bool Number(string word, out float value) => float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+
+    static bool Say(string message)
+    {
+        Console.WriteLine(message);
+        return false;
+    }
 
     static bool Wait(float seconds)
     {
@@ -87,8 +89,7 @@ public static class Host
         GameObject target = GameObject.Find(name);
         if (target == null || target.GetComponent<Button>() == null)
         {
-            Console.WriteLine($"No active button named '{name}'.");
-            return false;
+            return Say($"No active button named '{name}'.");
         }
         var pointer = new PointerEventData();
         foreach (IPointerDownHandler handler in target.GetComponents<IPointerDownHandler>()) { handler.OnPointerDown(pointer); }
@@ -103,8 +104,7 @@ public static class Host
         Slider slider = GameObject.Find(name)?.GetComponent<Slider>();
         if (slider == null)
         {
-            Console.WriteLine($"No active slider named '{name}'.");
-            return false;
+            return Say($"No active slider named '{name}'.");
         }
         slider.value = value;
         return Wait(PlayerLoop.FrameTime);
