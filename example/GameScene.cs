@@ -110,7 +110,7 @@ public static class GameScene
         GameObject enemyMarker = Make("AttackMarker", 0f, 0f, enemy);
         EnemyPointLightIntensitySensor sensor = Set(enemy.AddComponent<EnemyPointLightIntensitySensor>(),
             ("searchRadius", 10f), ("lightSourceLayers", Mask(LightLayer)));
-        EnemyStats_script stats = Set(enemy.AddComponent<EnemyStats_script>(), ("damage", 10f), ("attackTime", 1.5f), ("health", 30f),
+        EnemyStats_script stats = Set(enemy.AddComponent<EnemyStats_script>(), ("damage", 5f), ("attackTime", 1.5f), ("health", 30f),
             ("speed", 1.5f), ("pointLightIntensitySensor", sensor), ("deathParticles", deathParticles));
         Set(enemy.AddComponent<Health_Script>(), ("debuffArmorByLightLevel", 0.5f));
         Attack_script enemyAttack = Set(enemy.AddComponent<Attack_script>(), ("attackMarker", enemyMarker.transform), ("attackRadius", 1f),

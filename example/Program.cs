@@ -125,6 +125,7 @@ public static class Host
     static bool Look()
     {
         foreach (Collider2D collider in All<Collider2D>()) { Console.WriteLine($"  {collider.name} at {collider.transform.position}"); }
+        Console.WriteLine($"  {Camera.main.name} at {Camera.main.transform.position}");
         foreach (SelfDestruct_Script effect in All<SelfDestruct_Script>()) { Console.WriteLine($"  {effect.name} at {effect.transform.position}"); }
         foreach (Behaviour ui in All<Behaviour>())
         {
