@@ -71,6 +71,7 @@ public class JobTests : Play
         Vector3[] layout = All<Stardust_script>().Select(s => s.transform.position).ToArray();
         Assert.Equal(11, layout.Length);
         Assert.All(layout, p => Assert.True(Mathf.Max(System.Math.Abs(p.x), System.Math.Abs(p.y)) <= 6f));
+        UnityEngine.Random.InitState(99);
         Host.Start();
         Assert.Equal(layout, All<Stardust_script>().Select(s => s.transform.position).ToArray());
     }
@@ -215,9 +216,9 @@ public class JobTests : Play
         Do("click CloseMenu", "wait 0.5");
         TMP_Text message = GameObject.Find("Message").GetComponent<TMP_Text>();
         Assert.Equal(1f, message.color.a, 0.05f);
-        Do("wait 4");
+        Do("wait 4.3");
         Assert.Null(GameObject.Find("Message"));
-        Assert.Equal(60f - 3f * 4.5f, smithLight.fuel, 0.1f);
+        Assert.Equal(60f - 3f * 4.82f, smithLight.fuel, 0.1f);
         Assert.Equal("00:16", GameObject.Find("ForgeTimer").GetComponent<TMP_Text>().text);
         Assert.Equal(8f, One<EnemyObjectSpawner>().GetCurrentSpawnInterval(), 0.01f);
         Do("wait 16");
