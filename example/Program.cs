@@ -124,7 +124,11 @@ public static class Host
 
     static bool Look()
     {
-        foreach (Collider2D collider in All<Collider2D>()) { Console.WriteLine($"  {collider.name} at {collider.transform.position}"); }
+        foreach (Collider2D collider in All<Collider2D>())
+        {
+            EnemyStats_script enemy = collider.GetComponent<EnemyStats_script>();
+            Console.WriteLine($"  {collider.name} at {collider.transform.position}{(enemy != null ? $" hp={enemy.health:0.#}" : "")}");
+        }
         Console.WriteLine($"  {Camera.main.name} at {Camera.main.transform.position}");
         foreach (SelfDestruct_Script effect in All<SelfDestruct_Script>()) { Console.WriteLine($"  {effect.name} at {effect.transform.position}"); }
         foreach (Behaviour ui in All<Behaviour>())
