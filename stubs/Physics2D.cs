@@ -28,7 +28,7 @@ namespace UnityEngine
     {
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        static List<Collider2D> Colliders() => PlayerLoop.Live().SelectMany(go => go.components.OfType<Collider2D>()).Where(c => c.enabled).ToList();
+        static List<Collider2D> Colliders() => Object.FindObjectsByType<Collider2D>(FindObjectsSortMode.None).Where(c => c.enabled).ToList();
 
         static bool Touch(Collider2D c, Vector2 point, float radius) => Vector2.Distance(c.transform.position, point) <= radius + c.Radius;
 
@@ -39,7 +39,7 @@ namespace UnityEngine
 
         internal static void Simulate(float step)
         {
-            foreach (Rigidbody2D body in PlayerLoop.Live().SelectMany(go => go.components.OfType<Rigidbody2D>()).ToList())
+            foreach (Rigidbody2D body in Object.FindObjectsByType<Rigidbody2D>(FindObjectsSortMode.None))
             {
                 body.position += body.linearVelocity * step;
             }

@@ -30,7 +30,7 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Live() => objects.Where(go => go.Live).ToList();
 
-        static List<MonoBehaviour> Behaviours() => Live().SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
+        static MonoBehaviour[] Behaviours() => Object.FindObjectsByType<MonoBehaviour>(FindObjectsSortMode.None);
 
         internal static void Created(GameObject go)
         {

@@ -49,8 +49,9 @@ public abstract class Play
 
     protected static EnemyStats_script EnemyInReach()
     {
-        Until(() => All<EnemyStats_script>().Any(e => Vector2.Distance(e.transform.position, PlayerPosition) <= 1.3f));
-        return All<EnemyStats_script>().First(e => Vector2.Distance(e.transform.position, PlayerPosition) <= 1.3f);
+        EnemyStats_script enemy = null;
+        Until(() => (enemy = All<EnemyStats_script>().FirstOrDefault(e => Vector2.Distance(e.transform.position, PlayerPosition) <= 1.3f)) != null);
+        return enemy;
     }
 
     protected static float Strike(EnemyStats_script enemy)
