@@ -98,7 +98,9 @@ public class AudioManager : MonoBehaviour
 
     public void PlayUISoundMultiple(AudioClip clip, int howMany)
     {
-        // The shared list is refilled on each call. A howMany of zero or less queues nothing.
+        // The shared list is refilled on each call, so a sequence still playing is stopped first.
+        // A howMany of zero or less queues nothing.
+        StopAllCoroutines();
         audioClips.Clear();
         for (int i = 0; i < howMany; i++)
         {

@@ -125,7 +125,7 @@ public class EnemyObjectSpawner : MonoBehaviour
             ? Quaternion.Euler(0f, 0f, Random.Range(0f, 360f))
             : prefab.transform.rotation;
 
-        Instantiate(prefab, spawnPosition, spawnRotation);
+        Instantiate(prefab, spawnPosition, spawnRotation, spawnedObjectsParent);
     }
 
     void OnDrawGizmosSelected()

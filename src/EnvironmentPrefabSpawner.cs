@@ -62,7 +62,7 @@ public class EnvironmentPrefabSpawner : MonoBehaviour
             // TransformPoint applies position, rotation and scale, matching the gizmo drawn with
             // localToWorldMatrix.
             Vector3 spawnPosition = transform.TransformPoint((Vector3)(rectangleCenter + localPoint));
-            Instantiate(prefab, spawnPosition, Quaternion.identity);
+            Instantiate(prefab, spawnPosition, Quaternion.identity, spawnedObjectsParent);
         }
 
         Random.state = previousState;

@@ -70,20 +70,22 @@ public class PlayerController_Script : MonoBehaviour, IDamagable
         attackAction = playerActions.FindAction("Attack", true);
         interractAction = playerActions.FindAction("Interact", true);
         blockAction = playerActions.FindAction("Block", true);
+    }
 
-        // Handlers are subscribed only here, once. OnDisable removes them, and OnEnable does not
-        // add them back.
+    private void OnEnable()
+    {
+        // Awake may return before the map is found. Handlers are added on every enable, since
+        // OnDisable removes them.
+        if (playerActions == null)
+        {
+            return;
+        }
+        playerActions.Enable();
         attackAction.started += Attack;
         attackAction.canceled += CancelAttack;
         interractAction.started += StartInterraction;
         interractAction.canceled += StopInterraction;
         blockAction.started += TryBlock;
-    }
-
-    private void OnEnable()
-    {
-        // Null-conditional because Awake may return before the map is found.
-        playerActions?.Enable();
     }
 
     private void OnDisable()

@@ -32,8 +32,8 @@ namespace UnityEngine
 
         public override string ToString() => name;
 
-        /// <summary>Clones the original's hierarchy; references inside it point at the copies.</summary>
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        /// <summary>Clones the original's hierarchy under the parent; references inside it point at the copies.</summary>
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
         {
             GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var copies = new Dictionary<Object, Object>();
@@ -45,6 +45,7 @@ namespace UnityEngine
                     CopyFields((Component)pair.Key, (Component)pair.Value, copies);
                 }
                 root.name = source.name + "(Clone)";
+                root.transform.SetParent(parent);
                 root.transform.position = position;
                 root.transform.rotation = rotation;
             });

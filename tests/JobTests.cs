@@ -109,6 +109,9 @@ public class JobTests : Play
     {
         Do("wait 35");
         EnemyStats_script enemy = EnemyInReach();
+        PlayerController_Script controller = One<PlayerController_Script>();
+        controller.enabled = false;
+        controller.enabled = true;
         Assert.Equal(10f, Strike(enemy), 0.01f);
         Assert.Contains("plays Swing", output.ToString());
         Do("wait 0.3");
