@@ -39,13 +39,12 @@ namespace UnityEngine
             var copies = new Dictionary<Object, Object>();
             PlayerLoop.Deferred(() =>
             {
-                GameObject root = Clone(source, null, copies);
+                GameObject root = Clone(source, parent, copies);
                 foreach (var pair in copies.Where(p => p.Key is Component && !(p.Key is Transform)))
                 {
                     CopyFields((Component)pair.Key, (Component)pair.Value, copies);
                 }
                 root.name = source.name + "(Clone)";
-                root.transform.SetParent(parent);
                 root.transform.position = position;
                 root.transform.rotation = rotation;
             });
