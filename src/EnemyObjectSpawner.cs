@@ -10,7 +10,6 @@ public class EnemyObjectSpawner : MonoBehaviour
 {
     [Header("Object")]
     [SerializeField] List<GameObject> prefabs;
-    GameObject prefab;
     [SerializeField] Transform spawnedObjectsParent;
     [SerializeField] bool randomizeRotation;
 
@@ -115,8 +114,7 @@ public class EnemyObjectSpawner : MonoBehaviour
             direction = Vector2.right;
         }
 
-        int rand=Random.Range(0,prefabs.Count);
-        prefab = prefabs[rand];
+        GameObject prefab = prefabs[Random.Range(0,prefabs.Count)];
         // The distance falls in approximate ± variation and is clamped at zero, so a large
         // variation cannot place the spawn on the opposite side.
         float spawnDistance = Mathf.Max(0f, approximateDistance + Random.Range(-distanceVariation, distanceVariation));

@@ -10,7 +10,6 @@ public class FuelCounterUI_script : MonoBehaviour
 
     [SerializeField] TMP_Text counter_TMP;
     [SerializeField] private Image image;
-    private Sprite currentSprite;
     [SerializeField] private List<Sprite> sprites;
     private float maxStars;
     private float starsPerImage;
@@ -44,7 +43,6 @@ public class FuelCounterUI_script : MonoBehaviour
         int index = Mathf.FloorToInt(newStars / starsPerImage);
         index = Mathf.Clamp(index, 0, sprites.Count - 1);
 
-        currentSprite = sprites[index];
-        image.sprite = currentSprite;
+        image.sprite = sprites[index];
     }
 }

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 public class HealthBar_Image_Script : MonoBehaviour
 {
     [SerializeField] private Image image;
-    private Sprite currentSprite;
     [SerializeField] private List<Sprite> sprites;
     private float maxHP;
     private float hpPerImage;
@@ -26,7 +25,6 @@ public class HealthBar_Image_Script : MonoBehaviour
             index += 1;
         }
         index -= 1;
-        currentSprite = sprites[index];
-        image.sprite = currentSprite;
+        image.sprite = sprites[index];
     }
 }

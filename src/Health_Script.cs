@@ -19,8 +19,6 @@ public class Health_Script : MonoBehaviour
     float maxHealth;
     float currentHealth;
     float damageReduction;
-    IDamagable damagable;
-    float lightIntensity;
     bool blockingCorout = false;
     Animator animator;
     void Start()
@@ -59,8 +57,7 @@ public class Health_Script : MonoBehaviour
         }
         if (!isPlayer)
         {
-            lightIntensity = enemyStats.lightIntensity;
-            armorDebuff = lightIntensity * debuffArmorByLightLevel;
+            armorDebuff = enemyStats.lightIntensity * debuffArmorByLightLevel;
         }
         else if (!blockingCorout)
         {
@@ -82,8 +79,7 @@ public class Health_Script : MonoBehaviour
             {
                 if (components[i] is IDamagable)
                 {
-                    damagable = components[i] as IDamagable;
-                    damagable.Defeated();
+                    (components[i] as IDamagable).Defeated();
                 }
             }
         }
