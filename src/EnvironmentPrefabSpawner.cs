@@ -61,7 +61,7 @@ public class EnvironmentPrefabSpawner : MonoBehaviour
 
             // TransformPoint applies position, rotation and scale, matching the gizmo drawn with
             // localToWorldMatrix.
-            Vector3 spawnPosition = transform.TransformPoint((Vector3)(rectangleCenter + localPoint));
+            Vector3 spawnPosition = transform.TransformPoint(rectangleCenter + localPoint);
             Instantiate(prefab, spawnPosition, Quaternion.identity, spawnedObjectsParent);
         }
 
@@ -73,7 +73,7 @@ public class EnvironmentPrefabSpawner : MonoBehaviour
         Gizmos.color = Color.cyan;
         Matrix4x4 previousMatrix = Gizmos.matrix;
         Gizmos.matrix = transform.localToWorldMatrix;
-        Gizmos.DrawWireCube((Vector3)rectangleCenter, (Vector3)rectangleSize);
+        Gizmos.DrawWireCube(rectangleCenter, rectangleSize);
         Gizmos.matrix = previousMatrix;
     }
 }
